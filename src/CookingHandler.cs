@@ -48,8 +48,8 @@ public class Recipe
     /// </summary>
     public bool NeedIngredient(CookingHandler.Ingredients Ingredient, Tray CurrentTray)
     {
-        // AddIngredient still runs its finish check in a dry run, so on a recipe that is already
-        // complete this call can finish the tray again.
+        // AddIngredient still runs its finish check in a dry run; on a recipe that is already
+        // complete, TrayFinished's once-only guard keeps it from counting the tray again.
         bool Need = AddIngredient(Ingredient, CurrentTray, true);
 
         if (Need)
@@ -174,13 +174,6 @@ public class Recipe
         {
             Debug.Log("Tray finished");
             CurrentTray.TrayFinished();
-            // The recipe count is saved before the challenges are checked, because CheckChallenges
-            // rereads it from PlayerPrefs.
-            int BakedRecipes = PlayerPrefs.GetInt("BakedRecipes");
-            PlayerPrefs.SetInt("BakedRecipes", BakedRecipes + 1);
-            ChallengesHandler.Instance.CheckChallenges();
-
-           
         }
         else
         {

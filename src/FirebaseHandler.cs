@@ -34,6 +34,9 @@ public class FirebaseHandler : MonoBehaviour
 			
         // The continuation may run off the main thread, so it should avoid Unity API calls.
         fetchTask.ContinueWith(FetchComplete);
+
+        FirebaseMessaging.TokenReceived += OnTokenReceived;
+        FirebaseMessaging.MessageReceived += OnMessageReceived;
     }
     private void LateStart()
     {
@@ -92,17 +95,17 @@ public class FirebaseHandler : MonoBehaviour
 		string key = string.Empty;
 		string value = string.Empty;
 
-		// The event is logged before the data loop, so key and value are still empty when sent.
-		FirebaseAnalytics.LogEvent (
-			"notification_gifts",
-			new Parameter("key_value", key + " " + value));
-		
         // With several data pairs only the last one stays in key and value.
         foreach(KeyValuePair<string, string> pair in e.Message.Data){
             Debug.Log("Data: " + pair.Key.ToString() + pair.Value.ToString());
 			key = pair.Key.ToString();
 			value = pair.Value.ToString();
         }
+
+		// Logged after the data loop, so the event carries the message's key and value.
+		FirebaseAnalytics.LogEvent (
+			"notification_gifts",
+			new Parameter("key_value", key + " " + value));
 		
     }
 }

@@ -118,11 +118,13 @@ public class NotificationsHandler : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Returning to the app clears pending reminders; pausing schedules them again.
+	/// Returning to the app cancels pending reminders but keeps their entries; pausing schedules
+	/// them again.
 	/// </summary>
 	void OnApplicationFocus( bool hasFocus ) {
 		if (hasFocus) {
-			CancelAllNotifications();
+			AndroidNotifications.cancelAll();
+			AndroidNotifications.clearAll();
 		}
   	}
 	

@@ -128,7 +128,7 @@ public class ShopHandler : MonoBehaviour
 
     public void WatchVideoForExtraGoldCompleted()
     {
-        CookingHandler.Instance.AddCoins(10);
+        CookingHandler.Instance.AddCoins(15);
 
         UIParticleHandler.Instance.ShowParticles(UIParticleHandler.sprites.Coin, UnityEngine.Random.Range(10, 15),
             UIHandler.Instance.Menu_CoinShop.GetComponent<RectTransform>().position, UIHandler.Instance.UI_Coins.transform);

@@ -39,10 +39,10 @@ public class Tray : MonoBehaviour
         
         int Spawnchance = Random.Range(0, 100);
 
-        // About a 50% chance (0 to 49 of 0 to 99) to draw from indices 11 to 19 when pack 1 is
+        // About a 50% chance (0 to 49 of 0 to 99) to draw from indices 11 to 18 when pack 1 is
         // unlocked. Otherwise indices 0 to 10 are used.
         if (Spawnchance < 50 && CookingHandler.Instance.CheckRecipePackUnlocked(CookingHandler.RecipePacks.RecipePack_1))
-            WantedRecipe = CookingHandler.Instance.CopyRecipe(CookingHandler.Instance.Recipes[Random.Range(11, 20)]);
+            WantedRecipe = CookingHandler.Instance.CopyRecipe(CookingHandler.Instance.Recipes[Random.Range(11, 19)]);
         else
             WantedRecipe = CookingHandler.Instance.CopyRecipe(CookingHandler.Instance.Recipes[Random.Range(0, 4 + 7)]);
 
@@ -149,7 +149,8 @@ public class Tray : MonoBehaviour
     }
 
     /// <summary>
-    /// The flag makes this run once per tray, so coins and counters are not awarded twice.
+    /// The flag makes this run once per tray, so coins, counters and the baked recipe are not
+    /// awarded twice.
     /// </summary>
     public void TrayFinished()
     {
@@ -182,6 +183,12 @@ public class Tray : MonoBehaviour
             int prevcustomershelped = PlayerPrefs.GetInt("HelpedCustomers");
 
             PlayerPrefs.SetInt("HelpedCustomers", prevcustomershelped + 1);
+
+            // The recipe count is saved before the challenges are checked, because CheckChallenges
+            // rereads it from PlayerPrefs.
+            int BakedRecipes = PlayerPrefs.GetInt("BakedRecipes");
+            PlayerPrefs.SetInt("BakedRecipes", BakedRecipes + 1);
+            ChallengesHandler.Instance.CheckChallenges();
             CookingHandler.Instance.ShowAdvertisement();
         }
     }
