@@ -75,7 +75,7 @@ public class Scenes
         Buttons.Clear();
         LoadingBar = Make("LoadingBar", null, new Vector3(960, 300), typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
         LoadingText = Make("LoadingText", null, new Vector3(960, 400), typeof(RectTransform), typeof(Text)).GetComponent<Text>();
-        ScreenFader sf = MakeFader();
+        MakeFader();
         MoveToGameScene mover = Make("SceneLoader", null, Vector3.zero).AddComponent<MoveToGameScene>();
         SetPrivate(mover, "loadingProgbar", LoadingBar);
         SetPrivate(mover, "loadingText", LoadingText);
@@ -315,13 +315,11 @@ public class Scenes
         }).ToArray();
     }
 
-    ScreenFader MakeFader()
+    void MakeFader()
     {
         Fader = Make("Fader", null, new Vector3(960, 540), typeof(RectTransform), typeof(Image)).GetComponent<Image>();
         Fader.color = Color.black;
-        ScreenFader sf = Fader.gameObject.AddComponent<ScreenFader>();
-        sf.Fader = Fader;
-        return sf;
+        Fader.gameObject.AddComponent<ScreenFader>().Fader = Fader;
     }
 
     GameObject Button(string name, GameObject parent, Action press)
