@@ -161,13 +161,15 @@ public class Scenes
             RecipeName = line.Split(':')[0],
             RecipeEnum = (CookingHandler.RecipeEnum)r,
             RecipePack = r < 11 ? CookingHandler.RecipePacks.Standard : CookingHandler.RecipePacks.RecipePack_1,
-            Ingredients = line.Split(':')[1].Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(w => new NeededIngredient
-            {
-                Ingredient = Enum.Parse<CookingHandler.Ingredients>(w.TrimEnd('!', '+')),
-                RequiredBeforeContinue = w.EndsWith("!"),
-                AllPreviousAreRequired = w.EndsWith("+"),
-                IngredientSprite = sprites[Enum.Parse<CookingHandler.Ingredients>(w.TrimEnd('!', '+'))],
-            }).ToArray(),
+            Ingredients = line.Split(':')[1].Split(' ', StringSplitOptions.RemoveEmptyEntries)
+                .Select(w => (Word: w, Ingredient: Enum.Parse<CookingHandler.Ingredients>(w.TrimEnd('!', '+'))))
+                .Select(p => new NeededIngredient
+                {
+                    Ingredient = p.Ingredient,
+                    RequiredBeforeContinue = p.Word.EndsWith("!"),
+                    AllPreviousAreRequired = p.Word.EndsWith("+"),
+                    IngredientSprite = sprites[p.Ingredient],
+                }).ToArray(),
         }).ToArray();
 
         // The tray prefab holds the ingredient objects of every recipe.
