@@ -88,7 +88,7 @@ public class Session
         int frames = (int)Math.Round(1f / Host.Step);
         for (int i = 1; i <= frames; i++)
         {
-            Vector3 end = target != null ? Camera.main.WorldToScreenPoint(target.transform.position) : Input.mousePosition;
+            Vector3 end = Camera.main.WorldToScreenPoint(target.transform.position);
             Host.Pointer(start + (end - start) * ((float)i / frames));
             Host.Frame();
         }
