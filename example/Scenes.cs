@@ -54,7 +54,7 @@ public class Scenes
     {
         ("Collect200Coins", 200, 50), ("Collect2500Coins", 2500, 500), ("Bake5Recipes", 5, 25), ("Bake50Recipes", 50, 100),
         ("Bake500Recipes", 500, 1000), ("Help10Customers", 10, 50), ("Help100Customers", 100, 250), ("Overcook1Meat", 1, 10),
-        ("Overcook20Meat", 10, 50),
+        ("Overcook20Meat", 20, 50),
     };
 
     public readonly Dictionary<string, List<(GameObject Button, Action Press)>> Buttons = new Dictionary<string, List<(GameObject, Action)>>();

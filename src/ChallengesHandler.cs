@@ -98,7 +98,7 @@ public class ChallengesHandler : MonoBehaviour
         Help10CustomersText.text = Help10Customers.value.ToString() + "/10";
         Help100CustomersText.text = Help100Customers.value.ToString() + "/100";
         Overcook1MeatText.text = Overcook1Meat.value.ToString() + "/1";
-        Overcook20MeatText.text = Overcook20Meat.value.ToString() + "/10";
+        Overcook20MeatText.text = Overcook20Meat.value.ToString() + "/20";
         
         // The completed flags are checked after the counts, so "Completed" overrides the progress
         // text.
@@ -219,11 +219,11 @@ public class ChallengesHandler : MonoBehaviour
                 PlayerPrefs.SetInt("OvercookedMeatCompleted1", 1);
             }
         }
-        // The 20-meat achievement uses the key and threshold for 10, matching the "/10" text in
-        // ShowProgress.
+        // The 20-meat achievement keeps its saved key "OvercookedMeatCompleted10", so a flag that is
+        // already set stays valid.
         if (PlayerPrefs.GetInt("OvercookedMeatCompleted10") != 1)
         {
-            if (overcookedMeat >= 10)
+            if (overcookedMeat >= 20)
             {
                 Overcook20MeatButton.SetActive(true);
                 PlayerPrefs.SetInt("OvercookedMeatCompleted10", 1);

@@ -128,13 +128,18 @@ public class RuleTests : Play
     public void AchievementButtonAppearsAtItsGoalAndOnlyOnce()
     {
         PlayerPrefs.SetInt("BakedRecipes", 3);
-        PlayerPrefs.SetInt("OvercookedMeat", 1);
+        PlayerPrefs.SetInt("OvercookedMeat", 10);
         AtCounter(R.HotDog);
         Serve();
         Assert.True(ChallengesHandler.Instance.Overcook1MeatButton.activeSelf);
+        Assert.False(ChallengesHandler.Instance.Overcook20MeatButton.activeSelf);
         Assert.False(ChallengesHandler.Instance.Bake5RecipesButton.activeSelf);
+        Do("press Achievements");
+        Assert.Equal("10/20", ChallengesHandler.Instance.Overcook20MeatText.text);
+        PlayerPrefs.SetInt("OvercookedMeat", 20);
         Do("wait 6");
         Serve();
+        Assert.True(ChallengesHandler.Instance.Overcook20MeatButton.activeSelf);
         Assert.True(ChallengesHandler.Instance.Bake5RecipesButton.activeSelf);
         Do("press Achievements");
         Do("press ClaimBake5Recipes");
