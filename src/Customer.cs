@@ -43,6 +43,8 @@ public class Customer : MonoBehaviour
     public void MoveCustomer ()
     {
         Disabled = false;
+        CurrentWaypoint++;
+        Ani.SetTrigger("Walk");
     }
 
     // Update is called once per frame
@@ -58,10 +60,8 @@ public class Customer : MonoBehaviour
 
             if (Vector3.Distance(Tr.position, Waypoints[CurrentWaypoint].Position) < 0.05f)
             {
-                CurrentWaypoint++;
-
                 // Waypoint index 2 is the order counter; the customer needs at least three
-                // waypoints.
+                // waypoints. MoveCustomer walks on from there.
                 if (CurrentWaypoint == 2)
                 {
                     Disabled = true;
@@ -70,6 +70,7 @@ public class Customer : MonoBehaviour
                 }
                 else
                 {
+                    CurrentWaypoint++;
                     Ani.SetTrigger("Walk");
                 }
 

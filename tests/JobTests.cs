@@ -48,7 +48,9 @@ public class JobTests : Play
         Tray tray = Assert.Single(Cooking.Trays);
         Assert.True((int)tray.WantedRecipe.RecipeEnum < 11);
         Serve();
-        Do("wait 6");
+        Do("wait 2");
+        Assert.Single(Cooking.Trays);
+        Do("wait 4");
         Assert.False(first.gameObject.activeSelf);
         Assert.True(Cooking.Customers.Single(c => c.gameObject.activeSelf) != first);
         Assert.True(tray == null);
