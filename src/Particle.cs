@@ -70,7 +70,7 @@ public class Particle : MonoBehaviour
 			if (SpeedFloat < Speed / 20) {
 				SpeedFloat = Speed / 20;
 			}
-			Tr.Translate( Tr.up * ( SpeedFloat * 100 ) * Time.deltaTime );
+			Tr.Translate( Vector3.up * ( SpeedFloat * 100 ) * Time.deltaTime );
 			//Gravity.
 			if (Target == null) {
 				// Fall speed grows by 25 per second every frame, so the drop speeds up.
