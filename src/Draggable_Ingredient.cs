@@ -120,9 +120,10 @@ public class Draggable_Ingredient : MonoBehaviour
                         }
                     }
 
-                    // Only the first tray's hint sprites are refreshed, so Trays needs at least
-                    // one entry while meat is baking.
-                    CookingHandler.Instance.Trays[0].CheckSprites();
+                    // Only the first tray's hint sprites are refreshed; with no tray there is none
+                    // to refresh.
+                    if (CookingHandler.Instance.Trays.Count > 0)
+                        CookingHandler.Instance.Trays[0].CheckSprites();
                 }
             }
         }
