@@ -185,7 +185,12 @@ namespace UnityEngine
         }
 
         /// <summary>Moves in the object's own space, turned by its z rotation as up is.</summary>
-        public void Translate(Vector3 translation) => position += translation.x * new Vector3(up.y, -up.x, 0f) + translation.y * up + new Vector3(0f, 0f, translation.z);
+        public void Translate(Vector3 translation)
+        {
+            Vector3 u = up;
+            position += translation.x * new Vector3(u.y, -u.x, 0f) + translation.y * u + new Vector3(0f, 0f, translation.z);
+        }
+
         public void Rotate(float x, float y, float z) => eulerAngles += new Vector3(x, y, z);
     }
 
