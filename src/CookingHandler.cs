@@ -128,7 +128,7 @@ public class Recipe
 
                         if (AllPreviousIngredientsAdded == true)
                         {
-                            NeedToAdd = true; ;
+                            NeedToAdd = true;
                             if (CheckNeeded == false)
                             {
                                 Debug.Log("All previous ingredients have been added, adding current ingredient");

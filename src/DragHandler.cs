@@ -28,9 +28,8 @@ public class DragHandler : MonoBehaviour
 		}
 	}
 	void  Update (){
-		Ray ray = new Ray();
+		Ray ray = Camera.main.ScreenPointToRay( Input.mousePosition );
 		RaycastHit hit = new RaycastHit();
-		ray = Camera.main.ScreenPointToRay( Input.mousePosition );
 		// The early returns below block grabbing while no trays remain or any menu is open;
 		// Trays[0] is read later, so an empty tray list must stop here.
 		if (Input.GetMouseButtonDown( 0 )){
@@ -46,7 +45,7 @@ public class DragHandler : MonoBehaviour
 					if (CookingHandler.Instance.CheckRecipePackUnlocked( SI.RecipePack )){
 						// A fresh ingredient is spawned at the origin and follows the finger via
 						// the drag raycast at the end of Update.
-						GameObject NewGO = (GameObject)GameObject.Instantiate( CookingHandler.Instance.GetDraggableIngredient( SI.Ingredient ).gameObject, Vector3.zero, Quaternion.identity );
+						GameObject NewGO = GameObject.Instantiate( CookingHandler.Instance.GetDraggableIngredient( SI.Ingredient ).gameObject, Vector3.zero, Quaternion.identity );
 						CurrentDraggable = NewGO.GetComponent<Draggable_Ingredient>();
 						CurrentDraggable.BeingDragged = true;
 						SI.SetFingerTap( false );

@@ -63,12 +63,9 @@ public class NotificationsHandler : MonoBehaviour
 			// Cancelling first means re-scheduling the same ID replaces the earlier notification
 			// rather than adding one.
 			CancelNotification( ID );
-			 int Id = ID;
-			 string contentTitle = Title;
-			 string contentText = Body;
 			 // Splits seconds into h/m/s, e.g. 3725 → 1 h, 2 min, 5 s; hours are not capped at 24,
 			 // and TimeSpan accepts larger values.
-			 int Sec = (int)Mathf.Abs( (float)Seconds );
+			 int Sec = (int)Mathf.Abs( Seconds );
 			 int Min = 0;
 			 int Hour = 0;
 			while (Sec >= 60) {
@@ -80,8 +77,8 @@ public class NotificationsHandler : MonoBehaviour
 				Hour++;
 			}
 			TimeSpan Delay = new TimeSpan( Hour, Min, Sec );
-			NotificationBuilder nb = new NotificationBuilder( Id, contentTitle, contentText );
-			nb.setTicker( contentTitle ).setDelay( Delay ).setAutoCancel( true ).setGroup( Group );
+			NotificationBuilder nb = new NotificationBuilder( ID, Title, Body );
+			nb.setTicker( Title ).setDelay( Delay ).setAutoCancel( true ).setGroup( Group );
 			AndroidNotifications.scheduleNotification( nb.build() );
 		}
 	}
