@@ -44,7 +44,7 @@ public class Tray : MonoBehaviour
         if (Spawnchance < 50 && CookingHandler.Instance.CheckRecipePackUnlocked(CookingHandler.RecipePacks.RecipePack_1))
             WantedRecipe = CookingHandler.Instance.CopyRecipe(CookingHandler.Instance.Recipes[Random.Range(11, 19)]);
         else
-            WantedRecipe = CookingHandler.Instance.CopyRecipe(CookingHandler.Instance.Recipes[Random.Range(0, 4 + 7)]);
+            WantedRecipe = CookingHandler.Instance.CopyRecipe(CookingHandler.Instance.Recipes[Random.Range(0, 11)]);
 
         LinkRecipe();
         CheckSprites();
