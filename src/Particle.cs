@@ -13,10 +13,10 @@ public class Particle : MonoBehaviour
 	Color col;
 	public float Speed = 2;
 	public Transform Target;
-	float expltim;
+	float ExplosionTime;
 	float GravityFloat;
 	float SpeedFloat;
-	bool FirstSdone;
+	bool FirstSetupDone;
 
 	void Awake ()
 	{
@@ -28,8 +28,8 @@ public class Particle : MonoBehaviour
 	/// </summary>
 	void FirstSetup ()
 	{
-		if (!FirstSdone) {
-			FirstSdone = true;
+		if (!FirstSetupDone) {
+			FirstSetupDone = true;
 			img = GetComponent<Image>();
 			SpeedFloat = Speed;
 		}
@@ -47,7 +47,7 @@ public class Particle : MonoBehaviour
 		col = img.color;
 		col.a = 1;
 		img.color = col;
-		expltim = 0;
+		ExplosionTime = 0;
 		GravityFloat = 0;
 		SpeedFloat = Speed;
 	}
@@ -61,8 +61,8 @@ public class Particle : MonoBehaviour
 	void Update ()
 	{
 		//If there not target, fall along the y axis (checking the rotation and going at that direction)
-		expltim += Time.deltaTime;
-		if (expltim > 0.5f && Target != null) {
+		ExplosionTime += Time.deltaTime;
+		if (ExplosionTime > 0.5f && Target != null) {
 			Tr.position = Vector3.MoveTowards( Tr.position, Target.position, Speed * 100 * Time.deltaTime );
 		} else {
 			SpeedFloat -= Time.deltaTime;
