@@ -2,15 +2,15 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Scales between the starting scale ls and ls * Size. It switches direction within 0.025 of either
-/// end.
+/// Scales between the starting scale StartScale and StartScale * Size. It switches direction
+/// within 0.025 of either end.
 /// </summary>
 public class UIScaler : MonoBehaviour 
 {
     Image IMG;
     Transform TR;
 
-    Vector3 ls;
+    Vector3 StartScale;
 
     public float Size = 0.1f;
     public float Speed = 2;
@@ -27,8 +27,8 @@ public class UIScaler : MonoBehaviour
 
     public bool Shrink = false;
 
-    float Dis1;
-    float Dis2;
+    float DistanceToStartScale;
+    float DistanceToPulseScale;
 
     bool SetupDone = false;
 
@@ -49,7 +49,7 @@ public class UIScaler : MonoBehaviour
 
             IMG = GetComponent<Image>();
 
-            ls = transform.localScale;
+            StartScale = transform.localScale;
 
             // When Endless is off, Update only runs after Pulse5 or SinglePulse turns it on.
             if (!Endless)
@@ -63,25 +63,25 @@ public class UIScaler : MonoBehaviour
 
     void Update()
     {
-        // Despite its name, Shrink true moves back toward the original scale ls.
+        // Despite its name, Shrink true moves back toward the original scale StartScale.
         if (Shrink)
         {
-            TR.localScale = Vector3.MoveTowards(TR.localScale, ls, Time.deltaTime * Speed);
+            TR.localScale = Vector3.MoveTowards(TR.localScale, StartScale, Time.deltaTime * Speed);
         }
         else
         {
-            TR.localScale = Vector3.MoveTowards(TR.localScale, ls * Size, Time.deltaTime * Speed);
+            TR.localScale = Vector3.MoveTowards(TR.localScale, StartScale * Size, Time.deltaTime * Speed);
         }
 
-        Dis1 = Vector3.Distance(TR.localScale, ls);
-        Dis2 = Vector3.Distance(TR.localScale, ls * Size);
+        DistanceToStartScale = Vector3.Distance(TR.localScale, StartScale);
+        DistanceToPulseScale = Vector3.Distance(TR.localScale, StartScale * Size);
 
-        if (Dis1 < 0.025f)
+        if (DistanceToStartScale < 0.025f)
         {
             Shrink = false;
         }
 
-        if (Dis2 < 0.025f)
+        if (DistanceToPulseScale < 0.025f)
         {
             Shrink = true;
         }
@@ -90,27 +90,27 @@ public class UIScaler : MonoBehaviour
         {
             tim += Time.deltaTime;
 
-            // Runs for at least 5 seconds and stops only when the scale is back near ls, so it
-            // never freezes mid-pulse.
-            if (tim > 5 && Dis1 < 0.025f)
+            // Runs for at least 5 seconds and stops only when the scale is back near StartScale, so
+            // it never freezes mid-pulse.
+            if (tim > 5 && DistanceToStartScale < 0.025f)
             {
                 tim = 0f;
-                TR.localScale = ls;
+                TR.localScale = StartScale;
                 enabled = false;
             }
         }
 
-        // Makes one trip down to ls * Size, then stops on the way back at ls.
+        // Makes one trip down to StartScale * Size, then stops on the way back at StartScale.
         if (Pulse_Single)
         {
-            if (Dis2 < 0.025f)
+            if (DistanceToPulseScale < 0.025f)
             {
                 SinglePulseBool = true;
             }
 
-            if(SinglePulseBool && Dis1 < 0.025f)
+            if(SinglePulseBool && DistanceToStartScale < 0.025f)
             {
-                TR.localScale = ls;
+                TR.localScale = StartScale;
                 Pulse_Single = false;
                 SinglePulseBool = false;
                 enabled = false;
@@ -123,7 +123,7 @@ public class UIScaler : MonoBehaviour
     /// </summary>
     void OnDisable()
     {
-        TR.localScale = ls;
+        TR.localScale = StartScale;
     }
 
     public void Pulse5()
@@ -133,7 +133,7 @@ public class UIScaler : MonoBehaviour
         if (TR == null)
             TR = transform;
 
-        TR.localScale = ls;
+        TR.localScale = StartScale;
 
         Pulse_5 = true;
         tim = 0f;
@@ -148,7 +148,7 @@ public class UIScaler : MonoBehaviour
         if(TR == null)
         TR = transform;
 
-        TR.localScale = ls;
+        TR.localScale = StartScale;
 
         Pulse_Single = true;
         tim = 0f;
