@@ -40,7 +40,7 @@ public class FirebaseHandler : MonoBehaviour
     }
     private void LateStart()
     {
-		ConfigValue ReviewButton = FirebaseRemoteConfig.GetValue("installedwithlink", null);
+		ConfigValue InstalledWithLink = FirebaseRemoteConfig.GetValue("installedwithlink", null);
     }
 
     private void FetchComplete(System.Threading.Tasks.Task fetchTask)

@@ -20,10 +20,10 @@ public class MoveToGameScene : MonoBehaviour
 
 	void Start ()
 	{
-		StartCoroutine (go ());
+		StartCoroutine (LoadGameScene ());
 	}
 
-	IEnumerator go ()
+	IEnumerator LoadGameScene ()
 	{		
 		loadingText.text = "LOADING...";
 		sceneAO = SceneManager.LoadSceneAsync (1);
