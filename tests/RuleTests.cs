@@ -5,7 +5,7 @@ using Xunit;
 using Ing = CookingHandler.Ingredients;
 using R = CookingHandler.RecipeEnum;
 
-/// <summary>The rules and error paths that the jobs rest on.</summary>
+/// <summary>The rules and error paths that the features rest on.</summary>
 public class RuleTests : Play
 {
     [Fact]

@@ -6,8 +6,8 @@ using Xunit;
 using Ing = CookingHandler.Ingredients;
 using R = CookingHandler.RecipeEnum;
 
-/// <summary>One test a job of shared/JOBS.md, played as a player would.</summary>
-public class JobTests : Play
+/// <summary>One test a feature of the game, played as a player would.</summary>
+public class FeatureTests : Play
 {
     [Fact]
     public void LoadingScreenFillsTheBarAndOpensTheKitchen()
